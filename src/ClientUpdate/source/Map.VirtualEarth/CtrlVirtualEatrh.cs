@@ -201,10 +201,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth {
             {
                 m_isDone = false;
                 m_webBrowser.Document.InvokeScript("centerLocation", new object[] { location.Address });
-                do
-                {
-                    Thread.Sleep(100);
-                } while (!m_isDone);
+                WaitingBrowserScript();
             }
         }
 
@@ -230,9 +227,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth {
             if (m_webBrowser.Document != null) {
                 m_isDone = false;
                 m_webBrowser.Document.InvokeScript("moveUp", new object[] { index });
-                while (!m_isDone) {
-                    Thread.Sleep(500);
-                }
+                WaitingBrowserScript();
             }
         }
 
@@ -240,9 +235,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth {
             if (m_webBrowser.Document != null) {
                 m_isDone = false;
                 m_webBrowser.Document.InvokeScript("moveDown", new object[] { index });
-                while (!m_isDone) {
-                    Thread.Sleep(500);
-                }
+                WaitingBrowserScript();
             }
         }
 
