@@ -268,8 +268,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth {
         }
 
         private void SetMapDistanceUnits() {
-            bool isMetric = false;
-            if (Config.Map.DistanceUnit == Config.Map.DistanceUnits.Metric) isMetric = true;
+            bool isMetric = Config.Map.DistanceUnit == Config.Map.DistanceUnits.Metric;
 
             if (m_webBrowser.Document != null) {
                 m_webBrowser.Document.InvokeScript("setDistanceUnit", new object[] {isMetric});

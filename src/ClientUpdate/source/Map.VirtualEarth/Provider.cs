@@ -31,9 +31,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth {
                         var time = DateTime.UtcNow;
                         while (!m_ctrlVirtualEarth.Loaded) {
                             Application.DoEvents();
-                            DateTime nowTime = DateTime.UtcNow;
-                            var span = nowTime.Subtract(time);
-                            if (span.TotalSeconds >= Timeout) {
+                            if (DateTime.UtcNow.Subtract(time).TotalSeconds >= Timeout) {
                                 throw new Exception();
                             }
                         }
