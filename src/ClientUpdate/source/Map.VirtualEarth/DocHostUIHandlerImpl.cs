@@ -44,7 +44,7 @@ namespace PELDEBEX.Client.Map.VirtualEarth
 
         }
 
-        public void ShowContextMenu(uint dwID, ref tagPOINT ppt, Object pcmdtReserved, System.Object pdispReserved)
+        public void ShowContextMenu(uint dwID, ref tagPOINT ppt, Object pcmdtReserved, Object pdispReserved)
         {
         }
 
